@@ -1,3 +1,4 @@
+using FireFormCode;
 using FireFormInterfaces;
 using FireFormInterfaces.Forms2023;
 using System;
