@@ -12,7 +12,9 @@ using FireFormInterfaces;
 
 if (args.Length < 2)
 {
-    Console.Error.WriteLine("usage: validate FILE | insert|select|update|delete FILE CONNECTIONSTRING");
+    Console.Error.WriteLine("usage: validate FILE | insert|select|update|delete FILE CONNECTIONSTRING"
+        + " | pdf FILE LAYOUT OUT.pdf [OPTIONS] | print FILE LAYOUT [OPTIONS]"
+        + "\nOPTIONS: --draft --kind SingleForm|RecipientCopy --type LaserScoring|Professional");
     return 2;
 }
 
@@ -49,6 +51,27 @@ switch (args[0])
             Console.WriteLine(args[0] == "select" ? JsonSerializer.Serialize(items.Cast<Form1095B>(), new JsonSerializerOptions { WriteIndented = true }) : $"{args[0]}: success");
         }
         return 0;
+    case "pdf" or "print" when args.Length >= (args[0] == "pdf" ? 4 : 3):
+        var layout = (IPrint)Activator.CreateInstance(FindClass<IPrint, PrintAttribute>(typeof(FireFormPDF.Generate).Assembly, p => p.FileName == args[2]));
+        var options = args.Skip(args[0] == "pdf" ? 4 : 3).ToList();
+        var parameters = new PrintParameters
+        {
+            IsDraft = options.Contains("--draft"),
+            FormKind = Enum.Parse<PrintParameters.FormKindEnum>(Option(options, "--kind") ?? "SingleForm"),
+            PrintType = Enum.Parse<PrintParameters.PrintTypeEnum>(Option(options, "--type") ?? "LaserScoring"),
+        };
+        if (args[0] == "print")
+        {
+            layout.Print(forms.Cast<object>().ToList(), parameters);
+            return 0;
+        }
+        using (var pdf = layout.PrintToPDF(forms.Cast<object>().ToList(), parameters))
+        using (var file = File.Create(args[3]))
+        {
+            pdf.CopyTo(file);
+        }
+        Console.WriteLine($"wrote {args[3]}");
+        return 0;
     default:
         Console.Error.WriteLine($"unknown command or arguments: {string.Join(" ", args)}");
         return 2;
@@ -63,6 +86,12 @@ static Type FindClass<TKind, TMarker>(Assembly assembly, Func<TMarker, bool> mat
         && t.GetCustomAttribute<FormTypeAttribute>()?.FormType == "1095-B"
         && t.GetCustomAttribute<FormYearAttribute>()?.Year == 2023
         && t.GetCustomAttribute<TMarker>() is TMarker marker && (matches == null || matches(marker)));
+
+static string Option(List<string> options, string name)
+{
+    var index = options.IndexOf(name);
+    return index >= 0 && index + 1 < options.Count ? options[index + 1] : null;
+}
 
 /// <summary>
 /// The host's connection: the one it opened, with no transaction.

@@ -1,3 +1,7 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
 using FireFormInterfaces;
 
 namespace FireFormData.Forms2023
@@ -15,6 +19,29 @@ namespace FireFormData.Forms2023
             }
 
             return value;
+        }
+
+        /// <summary>
+        /// One field a public property but Id, display properties included, named for the
+        /// templates' fields ('#' takes the slot number when printed), with the value as printed:
+        /// true as "X", false and null as "", dates as MM/dd/yyyy.
+        /// </summary>
+        public List<FieldData> ToFieldData()
+        {
+            return GetType().GetProperties()
+                .Where(p => p.Name != nameof(Id))
+                .Select(p => new FieldData
+                {
+                    Name = StripLeadingUnderscore(p.Name) + "#",
+                    Value = p.GetValue(this) switch
+                    {
+                        true => "X",
+                        DateTime date => date.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture),
+                        string text => text,
+                        _ => "",
+                    },
+                })
+                .ToList();
         }
 
         /// <summary>
