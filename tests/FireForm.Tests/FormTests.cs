@@ -38,6 +38,11 @@ public class FormTests
         Assert.Equal("Ann B Smith Jr", form.Responsible_First_Middle_Last_);
         Assert.Equal("12 Main St, Apt 4", form.Combined_Responsible_Address_);
         Assert.Equal("400 Capitol Ave", form.Combined_Issuer_Address_);
+
+        FireFormInterfaces.IFireFormRecipient recipient = form;
+        Assert.Equal("Jr", recipient.Suffix);
+        recipient.Suffix = "Sr";
+        Assert.Equal("Ann B Smith Sr", form.Responsible_First_Middle_Last_);
     }
 
     [Fact]

@@ -176,11 +176,7 @@ namespace FireFormData.Forms2023
         string IFireFormRecipient.PostalCode { get => Responsible_Zipcode_; set => Responsible_Zipcode_ = value; }
         string IFireFormRecipient.PhoneNumber { get => Responsible_Phone_; set => Responsible_Phone_ = value; }
         string IFireFormRecipient.Email { get => Responsible_Email_; set => Responsible_Email_ = value; }
-        /// <summary>
-        /// Reads always return an empty string, and writes are discarded, because no field stores a
-        /// recipient suffix.
-        /// </summary>
-        string IFireFormRecipient.Suffix { get => ""; set => _ = value; }
+        string IFireFormRecipient.Suffix { get => Suffix_; set => Suffix_ = value; }
 
         /// <summary>
         /// This translates a payer interface member name into this form's property name, so errors

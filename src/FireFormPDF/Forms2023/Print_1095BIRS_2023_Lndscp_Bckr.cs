@@ -27,7 +27,7 @@ namespace FireFormPDF.Forms2023
         /// Number of form slots per page. FillFormsData uses it both as the slot count and as the
         /// point at which a page is closed.
         /// </summary>
-        public const int FORMS_PER_PAGE = 0;
+        public const int FORMS_PER_PAGE = 1;
 
         /// <summary>
         /// Keeps only the objects that implement I_1095_B, in their original order. A null element

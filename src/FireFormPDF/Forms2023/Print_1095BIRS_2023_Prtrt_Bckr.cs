@@ -25,11 +25,9 @@ namespace FireFormPDF.Forms2023
         /// </summary>
         public const String RESOURCE_NAME = "abcb681f-6d70-4485-a6c2-c17e14adcd87";
         /// <summary>
-        /// Number of slots per page passed to FillFormsData. At 0, grouped mode still gives each
-        /// recipient its own page, because the counter starts at 1 and 1 &gt;= 0 closes the page at
-        /// once.
+        /// Number of slots per page passed to FillFormsData, in both modes: one recipient a page.
         /// </summary>
-        public const int FORMS_PER_PAGE = 0;
+        public const int FORMS_PER_PAGE = 1;
 
         /// <summary>
         /// Keeps only items that implement I_1095_B, in their original order. Anything else in the
