@@ -4,6 +4,7 @@ using FireFormInterfaces.Forms2023;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 
 namespace FireFormData.Forms2023
 {
@@ -322,5 +323,107 @@ namespace FireFormData.Forms2023
             string callback = "{ " + string.Join(", ", results) + " }";
             return new ValidationResult(Id, valid_form, callback);
         }
+
+        #region Validation
+        private static readonly Regex EinPattern = new Regex(@"^\d{2}-?\d{7}$");
+        private static readonly Regex SsnPattern = new Regex(@"^\d{3}-?\d{2}-?\d{4}$");
+        private static readonly Regex ZipPattern = new Regex(@"^\d{5}(-?\d{4})?$");
+        private static readonly string[] Months = { "Jan", "Feb", "Mar", "Apr", "May", "Jun", "Jul", "Aug", "Sep", "Oct", "Nov", "Dec" };
+
+        /// <summary>
+        /// Adds one check on one field, passed or failed.
+        /// </summary>
+        private void Check(string field, bool isValid, string message)
+        {
+            _formErrors.Add(new FieldValidation(field, isValid, message));
+        }
+
+        private void Required(string field, string value, string label)
+        {
+            Check(field, HasText(value), $"{label} is required");
+        }
+
+        private static bool HasText(string value) => !string.IsNullOrWhiteSpace(value);
+
+        /// <summary>
+        /// State and ZIP code are checked only for a US address, which is one with no country or
+        /// the country US.
+        /// </summary>
+        private void AddressValidation(Func<string, string> toField, string label, string state, string postalCode, string country)
+        {
+            if (HasText(country) && !country.Trim().Equals("US", StringComparison.OrdinalIgnoreCase))
+            {
+                return;
+            }
+            Required(toField(nameof(IFireFormPayer.State)), state, $"{label} state");
+            Check(toField(nameof(IFireFormPayer.PostalCode)), ZipPattern.IsMatch(postalCode ?? ""), $"{label} ZIP code must be 5 or 9 digits");
+        }
+
+        /// <summary>
+        /// Part III: the issuer.
+        /// </summary>
+        private void PayerValidation(IFireFormPayer payer)
+        {
+            Required(PayerToField(nameof(IFireFormPayer.Name)), payer.Name, "Issuer name");
+            Required(PayerToField(nameof(IFireFormPayer.StreetAddress)), payer.StreetAddress, "Issuer address");
+            Required(PayerToField(nameof(IFireFormPayer.City)), payer.City, "Issuer city");
+            Required(PayerToField(nameof(IFireFormPayer.PhoneNumber)), payer.PhoneNumber, "Issuer telephone");
+            Required(PayerToField(nameof(IFireFormPayer.TinNumber)), payer.TinNumber, "Issuer EIN");
+            if (HasText(payer.TinNumber))
+            {
+                Check(PayerToField(nameof(IFireFormPayer.TinNumber)), EinPattern.IsMatch(payer.TinNumber), "Issuer EIN must be 9 digits");
+            }
+            AddressValidation(PayerToField, "Issuer", payer.State, payer.PostalCode, payer.Country);
+        }
+
+        /// <summary>
+        /// Part I: the responsible individual.
+        /// </summary>
+        private void RecipientValidation(IFireFormRecipient recipient)
+        {
+            Required(RecipientToField(nameof(IFireFormRecipient.FirstName)), recipient.FirstName, "Responsible individual first name");
+            Required(RecipientToField(nameof(IFireFormRecipient.LastName)), recipient.LastName, "Responsible individual last name");
+            Required(RecipientToField(nameof(IFireFormRecipient.StreetAddress1)), recipient.StreetAddress1, "Responsible individual address");
+            Required(RecipientToField(nameof(IFireFormRecipient.City)), recipient.City, "Responsible individual city");
+            if (HasText(recipient.TinNumber))
+            {
+                Check(RecipientToField(nameof(IFireFormRecipient.TinNumber)), SsnPattern.IsMatch(recipient.TinNumber), "Responsible individual SSN/TIN must be 9 digits");
+            }
+            AddressValidation(RecipientToField, "Responsible individual", recipient.State, recipient.PostalCode, recipient.Country);
+        }
+
+        /// <summary>
+        /// Part IV: every covered row that has any value set.
+        /// </summary>
+        private void FormValidation()
+        {
+            for (var row = 1; row <= 18; row++)
+            {
+                object Value(string name) => typeof(Form1095B).GetProperty($"{name}{row}_").GetValue(this);
+                var first = (string)Value("Covered_FirstName");
+                var middle = (string)Value("Covered_MiddleInitial");
+                var last = (string)Value("Covered_LastName");
+                var tin = (string)Value("Covered_SSN_TIN");
+                var dob = (DateTime?)Value("Covered_DOB");
+                var months = Months.Append("Covered_all_12_months").Select(m => (bool?)Value(m)).ToList();
+                if (!HasText(first) && !HasText(middle) && !HasText(last) && !HasText(tin) && dob == null && months.All(m => m == null))
+                {
+                    continue;
+                }
+                var label = $"Covered individual {row}";
+                Required($"Covered_FirstName{row}_", first, $"{label} first name");
+                Required($"Covered_LastName{row}_", last, $"{label} last name");
+                if (HasText(tin))
+                {
+                    Check($"Covered_SSN_TIN{row}_", SsnPattern.IsMatch(tin), $"{label} SSN/TIN must be 9 digits");
+                }
+                else
+                {
+                    Check($"Covered_SSN_TIN{row}_", dob != null, $"{label} SSN/TIN or date of birth is required");
+                }
+                Check($"Covered_all_12_months{row}_", months.Any(m => m == true), $"{label} needs all 12 months or a month checked");
+            }
+        }
+        #endregion
     }
 }
