@@ -249,16 +249,8 @@ namespace FireFormData.Forms2023
             _recipientFields.Add(nameof(Responsible_Zipcode_));
             _recipientFields.Add(nameof(Responsible_Phone_));
             _recipientFields.Add(nameof(Responsible_Email_));
-            IFireFormPayer payer = this;
-            if (payer is not null)
-            {
-                PayerValidation(payer);
-            }
-            IFireFormRecipient recipient = this;
-            if (recipient is not null)
-            {
-                RecipientValidation(recipient);
-            }
+            PayerValidation(this);
+            RecipientValidation(this);
             // Form-level checks run last and add to the same error list as the payer and recipient
             // checks.
             FormValidation();
@@ -305,18 +297,18 @@ namespace FireFormData.Forms2023
             // The status keys are added only when false. A missing key means that side passed.
             if (!payer_valid)
             {
-                results.Add($"\"{"isPayerValid"}\":\"false\"");
+                results.Add("\"isPayerValid\":\"false\"");
             }
             if (!recipient_valid)
             {
-                results.Add($"\"{"isRecipientValid"}\":\"false\"");
+                results.Add("\"isRecipientValid\":\"false\"");
             }
             validator_error = string.Join("|", hsFormErrors);
             // The form key is left out when there were no errors, so a valid form yields just "{
             // }".
             if (validator_error.Length > 0)
             {
-                results.Add($"\"{"form"}\":\"{validator_error}\"");
+                results.Add($"\"form\":\"{validator_error}\"");
             }
             // Example: one failing issuer EIN with messages A and B gives { "Issuer_EIN_":"A|B",
             // "isPayerValid":"false", "form":"A|B" }.

@@ -16,8 +16,7 @@ namespace FireFormData.Forms2023
          // runs this text.
          String fromClause = "FROM [Forms2023].[1095-B] a INNER JOIN @rows b ";
          String onClause = "ON a.[Id] = b.Id";
-         String completeDelete = baseDelete + fromClause + onClause;
-         return completeDelete;
+         return baseDelete + fromClause + onClause;
       }
       public List<string> GetTableParameterColumnNames(string schemaName, string tableTypeName)
       {

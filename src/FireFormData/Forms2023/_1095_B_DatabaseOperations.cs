@@ -100,15 +100,13 @@ namespace FireFormData.Forms2023
             var t = typeof(I_1095_B);
             // Items that do not implement I_1095_B are dropped without error. If none match, the
             // list is empty.
-            var result = objects.Where(q => t.IsAssignableFrom(q.GetType())).Select(q => (I_1095_B)q).ToList();
-            return result;
+            return objects.Where(q => t.IsAssignableFrom(q.GetType())).Select(q => (I_1095_B)q).ToList();
         }
 
         public List<object> ExtractOperableItems(List<object> objects)
         {
             var t = typeof(I_1095_B);
-            var result = objects.Where(q => t.IsAssignableFrom(q.GetType())).ToList();
-            return result;
+            return objects.Where(q => t.IsAssignableFrom(q.GetType())).ToList();
         }
 
         private void CheckConnection()

@@ -37,9 +37,7 @@ namespace FireFormPDF.Forms2023
         {
             Type rightType = typeof(I_1095_B);
 
-            var ret = objects.Where(q => rightType.IsAssignableFrom(q.GetType())).Select(q => (I_1095_B)q).ToList();
-            
-            return ret;
+            return objects.Where(q => rightType.IsAssignableFrom(q.GetType())).Select(q => (I_1095_B)q).ToList();
         }
 
         /// <summary>
@@ -65,9 +63,9 @@ namespace FireFormPDF.Forms2023
 
             var assembly = Assembly.GetExecutingAssembly();
 
-            var result = assembly.GetManifestResourceStream(RESOURCE_NAME);
+            var template = assembly.GetManifestResourceStream(RESOURCE_NAME);
             
-            var generate = new Generate(result, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Professional);
+            var generate = new Generate(template, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Professional);
             foreach (var page in filledFormData)
                 generate.ApplyDataToPage(page);
             
@@ -105,9 +103,9 @@ namespace FireFormPDF.Forms2023
 
             var assembly = Assembly.GetExecutingAssembly();
 
-            var result = assembly.GetManifestResourceStream(RESOURCE_NAME);
+            var template = assembly.GetManifestResourceStream(RESOURCE_NAME);
 
-            var generate = new Generate(result, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Professional);
+            var generate = new Generate(template, parameters.IsDraft, parameters.PrintType == PrintParameters.PrintTypeEnum.Professional);
             foreach (var page in filledFormData)
                 generate.ApplyDataToPage(page);
 
@@ -131,11 +129,11 @@ namespace FireFormPDF.Forms2023
                     List<FieldData> filledForm = new List<FieldData>();
                     for (int i = 1; i <= numberOfFormsPerPage; i++)
                     {
-                        foreach (FieldData data2 in formData)
+                        foreach (FieldData item in formData)
                         {
                             // Cloned so that renaming for one slot does not change the source
                             // fields shared by other slots and pages.
-                            var fieldData = data2.Clone();
+                            var fieldData = item.Clone();
                             if (fieldData.Name.Contains("#"))
                                 fieldData.Name += i;
                             filledForm.Add(fieldData);

@@ -37,9 +37,7 @@ namespace FireFormPDF.Forms2023
         {
             Type t = typeof( I_1095_B );
             // A null entry throws here, since GetType is called on every element.
-            List<I_1095_B> objs = objects.Where( q => t.IsAssignableFrom( q.GetType() ) ).Select( q => ( I_1095_B )q ).ToList();
-
-            return objs;
+            return objects.Where( q => t.IsAssignableFrom( q.GetType() ) ).Select( q => ( I_1095_B )q ).ToList();
         }
 
         public Stream PrintToPDF( List < Object > forms, PrintParameters parameters )
