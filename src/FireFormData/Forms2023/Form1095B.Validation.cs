@@ -312,8 +312,8 @@ namespace FireFormData.Forms2023
             }
             // Example: one failing issuer EIN with messages A and B gives { "Issuer_EIN_":"A|B",
             // "isPayerValid":"false", "form":"A|B" }.
-            string callback = "{ " + string.Join(", ", results) + " }";
-            return new ValidationResult(Id, valid_form, callback);
+            string message = "{ " + string.Join(", ", results) + " }";
+            return new ValidationResult(Id, valid_form, message);
         }
 
         #region Validation
